@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Godot.Bridge;
 using Godot.NativeInterop;
+using lorvario.NadjaCardSkin.Scripts;
 using MegaCrit.Sts2.Core.Modding;
 using MegaCrit.Sts2.Core.Models.Cards;
 using Xunit;
@@ -30,5 +33,15 @@ public class JobTests
         var unmanagedCallbacks = stackalloc byte[size];
         var managedCallbacks = stackalloc byte[sizeof(ManagedCallbacks)];
         Assert.True(init(IntPtr.Zero, (IntPtr)managedCallbacks, (IntPtr)unmanagedCallbacks, size).ToBool());
+    }
+
+    [Fact]
+    public void EveryPortraitIsAFileOfTheGodotProject()
+    {
+        var portraits = (Dictionary<string, string>)typeof(CardModel_GetPortrait_Patch).GetField("CustomPortraits", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "src", "project.godot")))
+            dir = dir.Parent!;
+        Assert.All(portraits.Values, path => Assert.True(File.Exists(Path.Combine(dir.FullName, "src", path["res://".Length..])), path));
     }
 }
